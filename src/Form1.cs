@@ -123,8 +123,8 @@ namespace WindowsFormsApplication1
     public volatile string strCancelQuakeID = "";
     private Quake quakeCurrent = new Quake();
     private List<Quake> history = new List<Quake>();
-    private string server = "delivery.quake-relay.example";
-    private string port = "80";
+    private string server = System.Configuration.ConfigurationManager.AppSettings["server"] ?? "delivery.quake-relay.example";
+    private string port = System.Configuration.ConfigurationManager.AppSettings["port"] ?? "80";
 
     // 表示位置を調整する
     // 時刻表示
@@ -1713,7 +1713,7 @@ namespace WindowsFormsApplication1
 
       try
       {
-        client = new TcpClient(("www.vendor-site.example"), (80));
+        client = new TcpClient((System.Configuration.ConfigurationManager.AppSettings["versionServer"] ?? "www.vendor-site.example"), Int32.Parse(System.Configuration.ConfigurationManager.AppSettings["versionPort"] ?? "80"));
         stream = client.GetStream();
 
         Byte[] sendBytes     = System.Text.Encoding.ASCII.GetBytes("GET /sne_version_info.txt HTTP/1.0" + "\r\n" + "\r\n");
