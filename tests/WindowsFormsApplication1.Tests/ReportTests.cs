@@ -12,8 +12,6 @@ namespace WindowsFormsApplication1.Tests
     /// </summary>
     public class ReportTests
     {
-        private const int PORT = 50310;
-
         public ReportTests()
         {
             TestEnv.Init();
@@ -25,70 +23,54 @@ namespace WindowsFormsApplication1.Tests
         [Fact]
         public void ReportForMyAreaPopsUpAndEndsInHistory()
         {
-            using (FakeDeliveryServer server = new FakeDeliveryServer(PORT))
+            TestEnv.RunBehindLicenseCheck((form1, server) =>
             {
-                Form1 form1 = TestEnv.StartBehindLicenseCheck();
-                try
-                {
-                    Assert.Equal(1, form1.intConnectStatus);
-                    Assert.Contains("93:", string.Join("\n", server.Received));
-                    Assert.Contains(server.Received, l => l.EndsWith(":350"));
+                Assert.Equal(1, form1.intConnectStatus);
+                Assert.Contains(server.Received, l => l.StartsWith("93:") && l.EndsWith(":350"));
 
-                    server.Send(TestEnv.Report("00", "ND20261214000001", DateTime.Now, "350351"));
+                server.Send(TestEnv.Report("00", "ND20261214000001", DateTime.Now, "350351"));
 
-                    List<Quake> history = TestEnv.Get<List<Quake>>(form1, "history");
-                    Assert.True(TestEnv.Pump(() => history.Count == 1));
-                    Assert.Equal("ND20261214000001", form1.strPopupingQuakeID);
-                    Assert.True(history[0].alert);
-                    Assert.Contains("ND20261214000001", File.ReadAllText(TestEnv.DataFile("quakes.xml")));
-                    Assert.Equal(history[0].eDate + "", TestEnv.Get<ToolStripMenuItem>(form1, "toolStripMenuItem1").Text);
-                }
-                finally
-                {
-                    TestEnv.Stop(form1, server);
-                }
-            }
+                List<Quake> history = TestEnv.Get<List<Quake>>(form1, "history");
+                Assert.True(TestEnv.Pump(() => history.Count == 1));
+                Assert.Equal("ND20261214000001", form1.strPopupingQuakeID);
+                Assert.True(history[0].alert);
+                Assert.True(form1.Visible);
+                Assert.Contains("ND20261214000001", File.ReadAllText(TestEnv.DataFile("quakes.xml")));
+                Assert.Equal(history[0].eDate + "", TestEnv.Get<ToolStripMenuItem>(form1, "toolStripMenuItem1").Text);
+            });
         }
 
         [Fact]
         public void CancelOnlyForCountingIdAndControlLines()
         {
-            using (FakeDeliveryServer server = new FakeDeliveryServer(PORT))
+            TestEnv.RunBehindLicenseCheck((form1, server) =>
             {
-                Form1 form1 = TestEnv.StartBehindLicenseCheck();
-                try
-                {
-                    server.Send(TestEnv.Report("00", "ND20261214000002", DateTime.Now, "350"));
-                    Assert.True(TestEnv.Pump(() => form1.strPopupingQuakeID == "ND20261214000002"));
+                server.Send(TestEnv.Report("00", "ND20261214000002", DateTime.Now, "350"));
+                Assert.True(TestEnv.Pump(() => form1.strPopupingQuakeID == "ND20261214000002"));
 
-                    // 別の地震のキャンセル報では止めない
-                    server.Send(TestEnv.Report("10", "ND20261214000003", DateTime.Now, "350"));
-                    TestEnv.Pump(() => false, 500);
-                    Assert.Equal("", form1.strCancelQuakeID);
+                // 別の地震のキャンセル報では止めない
+                server.Send(TestEnv.Report("10", "ND20261214000003", DateTime.Now, "350"));
+                TestEnv.Pump(() => false, 500);
+                Assert.Equal("", form1.strCancelQuakeID);
 
-                    server.Send(TestEnv.Report("10", "ND20261214000002", DateTime.Now, "350"));
-                    Assert.True(TestEnv.Pump(() => form1.strCancelQuakeID == "ND20261214000002"));
+                server.Send(TestEnv.Report("10", "ND20261214000002", DateTime.Now, "350"));
+                Assert.True(TestEnv.Pump(() => form1.strCancelQuakeID == "ND20261214000002"));
 
-                    // 82: http(s):// 以外の URL は採らない
-                    string adUrl = Util.SNEAdDataUrl;
-                    server.Send("82:ftp://127.0.0.1/ad/");
-                    TestEnv.Pump(() => false, 500);
-                    Assert.Equal(adUrl, Util.SNEAdDataUrl);
+                // 82: http(s):// 以外の URL は採らない
+                string adUrl = Util.SNEAdDataUrl;
+                server.Send("82:ftp://127.0.0.1/ad/");
+                TestEnv.Pump(() => false, 500);
+                Assert.Equal(adUrl, Util.SNEAdDataUrl);
 
-                    // 81: 同じお知らせは一度だけ
-                    NotifyIcon notifyIcon1 = TestEnv.Get<NotifyIcon>(form1, "notifyIcon1");
-                    server.Send("81:テストのお知らせ");
-                    Assert.True(TestEnv.Pump(() => notifyIcon1.BalloonTipText == "【お知らせ】\nテストのお知らせ"));
-                    notifyIcon1.BalloonTipText = "";
-                    server.Send("81:テストのお知らせ");
-                    TestEnv.Pump(() => false, 500);
-                    Assert.Equal("", notifyIcon1.BalloonTipText);
-                }
-                finally
-                {
-                    TestEnv.Stop(form1, server);
-                }
-            }
+                // 81: 同じお知らせは一度だけ
+                NotifyIcon notifyIcon1 = TestEnv.Get<NotifyIcon>(form1, "notifyIcon1");
+                server.Send("81:テストのお知らせ");
+                Assert.True(TestEnv.Pump(() => notifyIcon1.BalloonTipText == "【お知らせ】\nテストのお知らせ"));
+                notifyIcon1.BalloonTipText = "";
+                server.Send("81:テストのお知らせ");
+                TestEnv.Pump(() => false, 500);
+                Assert.Equal("", notifyIcon1.BalloonTipText);
+            });
         }
     }
 }

@@ -38,26 +38,31 @@ namespace WindowsFormsApplication1.Tests
         }
 
         /// <summary>
-        /// ライセンス確認を通った後と同じ順で画面を作る
+        /// ライセンス確認を通った後と同じ順で画面を作り、127.0.0.1 の受け手につないでテストを動かす
         /// </summary>
-        public static Form1 StartBehindLicenseCheck()
+        public static void RunBehindLicenseCheck(Action<Form1, FakeDeliveryServer> test)
         {
-            Init();
-            Util.MODE = Mode.TRIAL;
-            Util.versionForm = new VersionForm();
-            Util.noticeForm = new NoticeForm();
-            return new Form1();
-        }
-
-        public static void Stop(Form1 form1, FakeDeliveryServer server)
-        {
-            // 受け手を止めてから接続し直させ、受信スレッドを終わらせる
-            server.Dispose();
-            form1.reconnectToServer();
-            form1.Dispose();
-            Util.noticeForm.Dispose();
-            Util.versionForm.Dispose();
-            Util.closeAdForm();
+            using (FakeDeliveryServer server = new FakeDeliveryServer(50310))
+            {
+                Util.MODE = Mode.TRIAL;
+                Util.versionForm = new VersionForm();
+                Util.noticeForm = new NoticeForm();
+                Form1 form1 = new Form1();
+                try
+                {
+                    test(form1, server);
+                }
+                finally
+                {
+                    // 受け手を止めてから接続し直させ、受信スレッドを終わらせる
+                    server.Dispose();
+                    form1.reconnectToServer();
+                    form1.Dispose();
+                    Util.noticeForm.Dispose();
+                    Util.versionForm.Dispose();
+                    Util.closeAdForm();
+                }
+            }
         }
 
         public static bool Pump(Func<bool> until, int timeoutMs = 5000)

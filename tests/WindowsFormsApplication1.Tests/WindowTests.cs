@@ -13,8 +13,6 @@ namespace WindowsFormsApplication1.Tests
     /// </summary>
     public class WindowTests
     {
-        private const int PORT = 50310;
-
         public WindowTests()
         {
             TestEnv.Init();
@@ -30,68 +28,68 @@ namespace WindowsFormsApplication1.Tests
         [Fact]
         public void SettingsOkSavesPlaceAndThresholdsAndCancelDoesNot()
         {
-            using (FakeDeliveryServer server = new FakeDeliveryServer(PORT))
+            TestEnv.RunBehindLicenseCheck((form1, server) =>
             {
-                Form1 form1 = TestEnv.StartBehindLicenseCheck();
-                try
-                {
-                    NoticeForm notice = Util.noticeForm;
-                    notice.Visible = true;
-                    choose(notice, "cmbPref", "東京都");
-                    choose(notice, "cmbCity", "江東区");
-                    choose(notice, "cmbMagnitude", "5.5");
-                    choose(notice, "cmbIntensity", "5弱");
-                    TestEnv.Get<Button>(notice, "btnOK").PerformClick();
+                NoticeForm notice = Util.noticeForm;
+                notice.Visible = true;
+                choose(notice, "cmbPref", "東京都");
+                choose(notice, "cmbCity", "江東区");
+                choose(notice, "cmbMagnitude", "5.5");
+                choose(notice, "cmbIntensity", "5弱");
+                TestEnv.Get<Button>(notice, "btnOK").PerformClick();
 
-                    Assert.False(notice.Visible);
-                    string xml = File.ReadAllText(TestEnv.DataFile("setting.xml"));
-                    Assert.Contains("<areaCode>350</areaCode>", xml);
-                    Assert.Contains("<lat>35.673</lat>", xml);
-                    Assert.Contains("<amp>2</amp>", xml);
-                    Assert.Contains("<magnitude>5.5</magnitude>", xml);
-                    Assert.Contains("<intensity>4.5</intensity>", xml);
-                    // 観測地点が変わったので新しい予報区で接続し直す
-                    Assert.True(TestEnv.Pump(() => server.Received.Contains("93:" + TestEnv.Get<string>(form1, "strMySerialID") + ":350")));
+                Assert.False(notice.Visible);
+                string xml = File.ReadAllText(TestEnv.DataFile("setting.xml"));
+                Assert.Contains("<areaCode>350</areaCode>", xml);
+                Assert.Contains("<lat>35.673</lat>", xml);
+                Assert.Contains("<amp>2</amp>", xml);
+                Assert.Contains("<magnitude>5.5</magnitude>", xml);
+                Assert.Contains("<intensity>4.5</intensity>", xml);
+                // 観測地点が変わったので新しい予報区で接続し直す
+                Assert.True(TestEnv.Pump(() => server.Received.Contains("93:" + TestEnv.Get<string>(form1, "strMySerialID") + ":350")));
 
-                    notice.Visible = true;
-                    Assert.Equal("江東区", TestEnv.Get<ComboBox>(notice, "cmbCity").SelectedItem);
-                    choose(notice, "cmbCity", "八王子市");
-                    TestEnv.Get<Button>(notice, "btnCancel").PerformClick();
-                    Assert.Equal(xml, File.ReadAllText(TestEnv.DataFile("setting.xml")));
-                    Assert.Equal("江東区", Util.setting.city);
-                }
-                finally
-                {
-                    TestEnv.Stop(form1, server);
-                }
-            }
+                notice.Visible = true;
+                Assert.Equal("江東区", TestEnv.Get<ComboBox>(notice, "cmbCity").SelectedItem);
+                choose(notice, "cmbCity", "八王子市");
+                TestEnv.Get<Button>(notice, "btnCancel").PerformClick();
+                Assert.Equal(xml, File.ReadAllText(TestEnv.DataFile("setting.xml")));
+                Assert.Equal("江東区", Util.setting.city);
+            });
         }
 
         [Fact]
         public void DrillDueNowFiresOnTimer()
         {
-            using (FakeDeliveryServer server = new FakeDeliveryServer(PORT))
+            TestEnv.RunBehindLicenseCheck((form1, server) =>
             {
-                Form1 form1 = TestEnv.StartBehindLicenseCheck();
-                try
-                {
-                    NoticeForm notice = Util.noticeForm;
-                    notice.Visible = true;
-                    notice.trainingCk.Checked = true;
-                    TestEnv.Get<RadioButton>(notice, "rdoTrainingNow").Checked = true;
-                    TestEnv.Get<NumericUpDown>(notice, "numTrainingSecond").Value = 20;
-                    TestEnv.Get<Button>(notice, "btnOK").PerformClick();
+                NoticeForm notice = Util.noticeForm;
+                notice.Visible = true;
+                notice.trainingCk.Checked = true;
+                TestEnv.Get<RadioButton>(notice, "rdoTrainingNow").Checked = true;
+                TestEnv.Get<NumericUpDown>(notice, "numTrainingSecond").Value = 20;
+                TestEnv.Get<Button>(notice, "btnOK").PerformClick();
 
-                    Assert.True(TestEnv.Pump(() => form1.strPopupingQuakeID == "traning", 2000));
-                    Assert.False(Util.setting.trainingCk);
-                    Assert.False(notice.trainingCk.Checked);
-                    Assert.True(form1.Visible);
-                }
-                finally
-                {
-                    TestEnv.Stop(form1, server);
-                }
-            }
+                Assert.True(TestEnv.Pump(() => form1.strPopupingQuakeID == "traning", 2000));
+                Assert.False(Util.setting.trainingCk);
+                Assert.False(notice.trainingCk.Checked);
+                Assert.True(form1.Visible);
+            });
+        }
+
+        [Fact]
+        public void VersionWindowFromTrayMenuGivesMenuBack()
+        {
+            TestEnv.RunBehindLicenseCheck((form1, server) =>
+            {
+                NotifyIcon notifyIcon1 = TestEnv.Get<NotifyIcon>(form1, "notifyIcon1");
+                TestEnv.Get<ToolStripMenuItem>(form1, "versionToolStripMenuItem").PerformClick();
+                Assert.True(Util.versionForm.Visible);
+                Assert.Null(notifyIcon1.ContextMenuStrip);
+
+                Util.versionForm.Close();
+                Assert.False(Util.versionForm.IsDisposed || Util.versionForm.Visible);
+                Assert.NotNull(notifyIcon1.ContextMenuStrip);
+            });
         }
 
         [Fact]
