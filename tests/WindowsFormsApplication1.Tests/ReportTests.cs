@@ -27,6 +27,9 @@ namespace WindowsFormsApplication1.Tests
             {
                 Assert.Equal(1, form1.intConnectStatus);
                 Assert.Contains(server.Received, l => l.StartsWith("93:") && l.EndsWith(":350"));
+                // 最初の接続の後はスプラッシュ
+                Form splash = Util.adForm;
+                Assert.True(splash is AdvertisementForm && splash.Visible);
 
                 server.Send(TestEnv.Report("00", "ND20261214000001", DateTime.Now, "350351"));
 
@@ -37,6 +40,9 @@ namespace WindowsFormsApplication1.Tests
                 Assert.True(form1.Visible);
                 Assert.Contains("ND20261214000001", File.ReadAllText(TestEnv.DataFile("quakes.xml")));
                 Assert.Equal(history[0].eDate + "", TestEnv.Get<ToolStripMenuItem>(form1, "toolStripMenuItem1").Text);
+
+                // スプラッシュは SPLASH_TIME 秒で閉じる
+                Assert.True(TestEnv.Pump(() => splash.IsDisposed, (Util.SPLASH_TIME + 1) * 1000));
             });
         }
 

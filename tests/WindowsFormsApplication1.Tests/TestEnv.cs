@@ -45,6 +45,7 @@ namespace WindowsFormsApplication1.Tests
             using (FakeDeliveryServer server = new FakeDeliveryServer(50310))
             {
                 Util.MODE = Mode.TRIAL;
+                Util.AdvertisementShowCount = 0;
                 Util.versionForm = new VersionForm();
                 Util.noticeForm = new NoticeForm();
                 Form1 form1 = new Form1();
@@ -107,6 +108,7 @@ namespace WindowsFormsApplication1.Tests
         public FakeDeliveryServer(int port)
         {
             this.listener = new TcpListener(IPAddress.Loopback, port);
+            this.listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
             this.listener.Start();
             new Thread(this.acceptLoop) { IsBackground = true }.Start();
         }

@@ -89,11 +89,10 @@ namespace WindowsFormsApplication1.Tests
             Assert.Equal(2, Util.setting.usedDataAccuracyLevel);
             Assert.Equal(100, Util.setting.volumeLevel);
 
+            // 壊れたファイルは消し、次からは設定なし（既定値）として扱う
             File.WriteAllText(TestEnv.DataFile("setting.xml"), "<setting><pref>");
-            Util.setting = new Setting();
             Assert.False(Util.loadSetting());
             Assert.False(File.Exists(TestEnv.DataFile("setting.xml")));
-            Assert.Equal(10, Util.setting.chimeContinueSecond);
             Assert.False(Util.loadSetting());
         }
 

@@ -31,7 +31,10 @@ namespace WindowsFormsApplication1.Tests
             TestEnv.RunBehindLicenseCheck((form1, server) =>
             {
                 NoticeForm notice = Util.noticeForm;
-                notice.Visible = true;
+                NotifyIcon notifyIcon1 = TestEnv.Get<NotifyIcon>(form1, "notifyIcon1");
+                TestEnv.Get<ToolStripMenuItem>(form1, "noticeToolStripMenuItem").PerformClick();
+                Assert.True(notice.Visible);
+                Assert.Null(notifyIcon1.ContextMenuStrip);
                 choose(notice, "cmbPref", "東京都");
                 choose(notice, "cmbCity", "江東区");
                 choose(notice, "cmbMagnitude", "5.5");
@@ -39,6 +42,7 @@ namespace WindowsFormsApplication1.Tests
                 TestEnv.Get<Button>(notice, "btnOK").PerformClick();
 
                 Assert.False(notice.Visible);
+                Assert.NotNull(notifyIcon1.ContextMenuStrip);
                 string xml = File.ReadAllText(TestEnv.DataFile("setting.xml"));
                 Assert.Contains("<areaCode>350</areaCode>", xml);
                 Assert.Contains("<lat>35.673</lat>", xml);
