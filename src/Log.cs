@@ -10,7 +10,7 @@ namespace WindowsFormsApplication1
     class Log : IDisposable
     {
         // ログファイル名
-        public const string LOG_FILE = "SignalNowExpress.log";
+        public const string LOG_FILE = "app.log";
 
         // 受信スレッドとUIスレッドの両方から書き込む
         private readonly object lockObj = new object();

@@ -4,7 +4,7 @@
 # - バージョン情報と広告画像の Web サーバー（python3 の http.server で stubs/www を 127.0.0.1:50380 に出す。
 #   本体は応答の最初の読み込み分だけを見るので、ヘッダーと本文を1回で書くようにバッファする）
 # - 本体（Mono、実行フォルダ = 出力フォルダ、stubs/appSettings.config で上のスタブに向ける）
-# 引数は本体に渡す（debug でデバッグモード）。データフォルダは AppData（既定 ~/.signalnow-appdata）。
+# 引数は本体に渡す（debug でデバッグモード）。データフォルダは AppData（既定 ~/.eew-appdata）。
 set -e
 here=$(cd "$(dirname "$0")" && pwd)
 root=$(dirname "$here")
@@ -12,7 +12,7 @@ out="$root/src/bin/Debug/net48"
 dotnet build "$root/src" -v q -nologo
 dotnet build "$here/DeliveryServer" -v q -nologo
 cp "$here/appSettings.config" "$out/"
-export AppData="${AppData:-$HOME/.signalnow-appdata}" MONO_IOMAP=all
+export AppData="${AppData:-$HOME/.eew-appdata}" MONO_IOMAP=all
 mkdir -p "$AppData"
 python3 -c 'import functools, http.server as h, sys
 class H(h.SimpleHTTPRequestHandler): wbufsize = -1
