@@ -12,7 +12,7 @@ out="$root/src/bin/Debug/net48"
 dotnet build "$root/src" -v q -nologo
 dotnet build "$here/DeliveryServer" -v q -nologo
 cp "$here/appSettings.config" "$out/"
-export AppData="${AppData:-$HOME/.eew-appdata}" MONO_IOMAP=all
+export AppData="${AppData:-$HOME/.eew-appdata}" MONO_IOMAP=all LANG=C.UTF-8
 mkdir -p "$AppData"
 python3 -c 'import functools, http.server as h, sys
 class H(h.SimpleHTTPRequestHandler): wbufsize = -1

@@ -1,6 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using WindowsFormsApplication1;
 using Xunit;
@@ -8,7 +13,7 @@ using Xunit;
 namespace WindowsFormsApplication1.Tests
 {
     /// <summary>
-    /// 配信サーバーからの電文を Form1 が受ける（127.0.0.1 の受け手をテストが動かす）
+    /// 配信サーバーとの接続と電文、履歴、バージョン確認、閉じると終了（127.0.0.1 の受け手をテストが動かす）
     /// </summary>
     public class ReportTests
     {
@@ -76,6 +81,112 @@ namespace WindowsFormsApplication1.Tests
                 server.Send("81:テストのお知らせ");
                 TestEnv.Pump(() => false, 500);
                 Assert.Equal("", notifyIcon1.BalloonTipText);
+            });
+        }
+
+        [Fact]
+        public void KeepAliveKeepsLinkAndReconnectsWhenServerReturns()
+        {
+            TestEnv.RunBehindLicenseCheck((form1, server) =>
+            {
+                MethodInfo tick = typeof(Form1).GetMethod("timerForKeepalive_Tick", BindingFlags.Instance | BindingFlags.NonPublic);
+                object[] args = { null, EventArgs.Empty };
+                tick.Invoke(form1, args);
+                Assert.Equal(1, form1.intConnectStatus);
+
+                // 応答がなければ切断とし、同じ回で接続し直そうとする
+                server.Dispose();
+                Util.log.rotate();
+                tick.Invoke(form1, args);
+                Assert.Equal(0, form1.intConnectStatus);
+                Util.log.Dispose();
+                Assert.Contains("サーバーから切断しました", File.ReadAllText(Util.log.LogFilePath));
+
+                using (FakeDeliveryServer back = new FakeDeliveryServer(50310))
+                {
+                    tick.Invoke(form1, args);
+                    Assert.Equal(1, form1.intConnectStatus);
+                    Assert.Contains(back.Received, l => l.StartsWith("93:"));
+                }
+            });
+        }
+
+        [Fact]
+        public void NewerVersionOnVersionServerShowsBalloon()
+        {
+            Version current = typeof(Form1).Assembly.GetName().Version;
+            string newer = new Version(current.Major + 1, 0, 0, 0).ToString();
+            TestEnv.RunBehindLicenseCheck((form1, server) =>
+            {
+                NotifyIcon notifyIcon1 = TestEnv.Get<NotifyIcon>(form1, "notifyIcon1");
+                MethodInfo check = typeof(Form1).GetMethod("getNewVersionInfo", BindingFlags.Instance | BindingFlags.NonPublic);
+                // App.config の versionServer, versionPort
+                TcpListener versionServer = new TcpListener(IPAddress.Loopback, 50311);
+                versionServer.Start();
+                try
+                {
+                    foreach (string version in new[] { newer, current.ToString() })
+                    {
+                        Thread answer = new Thread(() =>
+                        {
+                            using (TcpClient client = versionServer.AcceptTcpClient())
+                            {
+                                NetworkStream stream = client.GetStream();
+                                stream.Read(new byte[1000], 0, 1000);
+                                byte[] reply = Encoding.ASCII.GetBytes("HTTP/1.0 200 OK\r\n\r\nsneVersion=" + version + "\n");
+                                stream.Write(reply, 0, reply.Length);
+                            }
+                        });
+                        answer.Start();
+                        notifyIcon1.BalloonTipText = "";
+                        check.Invoke(form1, null);
+                        answer.Join();
+                        Assert.Equal(version == newer, notifyIcon1.BalloonTipText.StartsWith("新しいバージョン " + version + " "));
+                    }
+                }
+                finally
+                {
+                    versionServer.Stop();
+                }
+            });
+        }
+
+        [Fact]
+        public void HistoryItemReplaysNewestQuake()
+        {
+            Util.saveQuakes(new List<Quake> { Util.parseData(TestEnv.Report("00", "ND20261214000004", DateTime.Now.AddMinutes(-5), "350")) });
+            TestEnv.RunBehindLicenseCheck((form1, server) =>
+            {
+                ToolStripMenuItem item2 = TestEnv.Get<ToolStripMenuItem>(form1, "toolStripMenuItem2");
+                Assert.Equal("--", item2.Text);
+                item2.PerformClick();
+                Assert.False(form1.Visible);
+
+                Util.log.rotate();
+                TestEnv.Get<ToolStripMenuItem>(form1, "toolStripMenuItem1").PerformClick();
+                Assert.True(form1.Visible);
+                Assert.Equal("", form1.strPopupingQuakeID);
+                Util.log.Dispose();
+                Assert.Contains("過去の地震を表示しました (1)", File.ReadAllText(Util.log.LogFilePath));
+            });
+        }
+
+        [Fact]
+        public void CloseBoxHidesAndExitEndsProgram()
+        {
+            TestEnv.RunBehindLicenseCheck((form1, server) =>
+            {
+                server.Send(TestEnv.Report("00", "ND20261214000005", DateTime.Now, "350"));
+                Assert.True(TestEnv.Pump(() => form1.Visible));
+                form1.Close();
+                Assert.False(form1.Visible || form1.IsDisposed);
+                Assert.Equal(1, form1.intConnectStatus);
+
+                NotifyIcon notifyIcon1 = TestEnv.Get<NotifyIcon>(form1, "notifyIcon1");
+                Util.log.rotate();
+                TestEnv.Get<ToolStripMenuItem>(form1, "exitToolStripMenuItem1").PerformClick();
+                Assert.False(notifyIcon1.Visible);
+                Assert.Contains("終了（通常終了）", File.ReadAllText(Util.log.LogFilePath));
             });
         }
     }

@@ -129,5 +129,18 @@ namespace WindowsFormsApplication1.Tests
             Util.saveAuto();
             Assert.False(Util.loadAuto());
         }
+
+        [Fact]
+        public void LogRotateStartsNewFile()
+        {
+            Util.log.WriteLog("古い行");
+            Util.log.rotate();
+            Assert.False(File.Exists(Util.log.LogFilePath));
+            Util.log.WriteLog("新しい行");
+            Util.log.Dispose();
+            string text = File.ReadAllText(Util.log.LogFilePath);
+            Assert.Contains("新しい行", text);
+            Assert.DoesNotContain("古い行", text);
+        }
     }
 }

@@ -1,6 +1,9 @@
 using System;
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Net;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using WindowsFormsApplication1;
@@ -9,7 +12,7 @@ using Xunit;
 namespace WindowsFormsApplication1.Tests
 {
     /// <summary>
-    /// 設定画面、訓練、広告データ取得
+    /// 設定画面、訓練と警報停止、広告データ取得
     /// </summary>
     public class WindowTests
     {
@@ -101,7 +104,13 @@ namespace WindowsFormsApplication1.Tests
         {
             string adFile = TestEnv.DataFile(AdvertisementForm.AD_IMAGE_FILE);
             File.Delete(adFile);
-            byte[] image = { 0x89, 0x50, 0x4E, 0x47, 1, 2, 3 };
+            // 後のテストで広告として表示できる画像
+            MemoryStream png = new MemoryStream();
+            using (Bitmap bitmap = new Bitmap(1, 1))
+            {
+                bitmap.Save(png, ImageFormat.Png);
+            }
+            byte[] image = png.ToArray();
             using (HttpListener listener = new HttpListener())
             {
                 listener.Prefixes.Add("http://127.0.0.1:50312/ad/");
@@ -128,6 +137,27 @@ namespace WindowsFormsApplication1.Tests
             Util.log.Dispose();
             Assert.Contains("AdvertisementForm.getAdData", File.ReadAllText(Util.log.LogFilePath));
             Assert.Equal(image, File.ReadAllBytes(adFile));
+        }
+
+        [Fact]
+        public void AlarmStopSilencesChimeAndCountdownStillEnds()
+        {
+            TestEnv.RunBehindLicenseCheck((form1, server) =>
+            {
+                Util.setting.trainingSecond = 2;
+                Util.setting.chimeContinueSecond = 0;
+                Util.setting.schejuleDate = DateTime.Now;
+                Util.setting.trainingCk = true;
+                Assert.True(TestEnv.Pump(() => form1.strPopupingQuakeID == "traning", 2000));
+                Assert.True(Util.isChimePlaying());
+
+                PictureBox btnAlarmStop = TestEnv.Get<PictureBox>(form1, "btnAlarmStop");
+                Assert.True(btnAlarmStop.Visible);
+                typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(btnAlarmStop, new object[] { EventArgs.Empty });
+                Assert.False(Util.isChimePlaying());
+                Assert.False(btnAlarmStop.Visible);
+                Assert.True(TestEnv.Pump(() => form1.strPopupingQuakeID == "", 5000));
+            });
         }
     }
 }
