@@ -29,6 +29,7 @@ namespace WindowsFormsApplication1
 
     private volatile bool blnSoundPlayingFlg;
     private volatile bool blnQuakeOnFlg;
+    private volatile Quake quakeReceived;
 
     private double dblQuakeStime;
     private DateTime dateQuakeArrivalTime;
@@ -612,7 +613,7 @@ namespace WindowsFormsApplication1
           {
             String strReadLine = this.clientReader.ReadLine();
 
-            if (strReadLine != null)
+            if ((strReadLine != null) && (strReadLine.Length >= 2))
             {
               if (Util.MODE == Mode.DEBUG)
               {
@@ -648,12 +649,12 @@ namespace WindowsFormsApplication1
                 if (objQuake != null)
                 {
                   {
-                    // A "00" report with a new ID is copied into quakeCurrent and handed to the UI
-                    // timer. The same ID is only recomputed for the log. A "10" report is acted on
-                    // only for the ID currently counting down.
+                    // A "00" report with a new ID is handed to the UI timer, which copies it into
+                    // quakeCurrent. The same ID is only recomputed for the log. A "10" report is
+                    // acted on only for the ID currently counting down, on the UI thread.
                     if (objQuake.nn == "00" && this.strBeforeQuakeId != objQuake.ID)
                     {
-                      this.quakeCurrent.set(objQuake);
+                      this.quakeReceived = objQuake;
                       this.blnQuakeOnFlg = true;
                     }
                     else if (objQuake.nn == "00" && this.strBeforeQuakeId == objQuake.ID)
@@ -726,7 +727,7 @@ namespace WindowsFormsApplication1
                     else if (objQuake.nn == "10" && this.strPopupingQuakeID == objQuake.ID)
                     {
                       this.log.WriteLog("地震表示: キャンセル報を受信したのでカウントを中断しました（ 地震ID=" + objQuake.ID + "(" + objQuake.No + ")" + " ）");
-                      this.cancelQuake(objQuake.ID);
+                      this.BeginInvoke(new Action<String>(this.cancelQuake), objQuake.ID);
                     }
                   }
                 }
@@ -1282,11 +1283,12 @@ namespace WindowsFormsApplication1
           }
         }
 
-        // The receiver thread only raises blnQuakeOnFlg, and setQuake then runs here on the UI
-        // thread within one tick (≤100 ms).
+        // The receiver thread only hands over quakeReceived and raises blnQuakeOnFlg. quakeCurrent
+        // is set and setQuake runs here on the UI thread within one tick (≤100 ms).
         if (this.blnQuakeOnFlg == true)
         {
           this.blnQuakeOnFlg = false;
+          this.quakeCurrent.set(this.quakeReceived);
           this.setQuake();
         }
 
@@ -1701,7 +1703,7 @@ namespace WindowsFormsApplication1
     }
 
     /// <summary>
-    /// Sends a bare HTTP/1.0 GET over a raw socket and reads a single chunk of up to 1000 bytes.
+    /// Sends a bare HTTP/1.0 GET over a raw socket and reads up to 1000 bytes until the server closes.
     /// Substring(11) drops "sneVersion=".
     /// </summary>
     private void getNewVersionInfo()
@@ -1720,7 +1722,12 @@ namespace WindowsFormsApplication1
         stream.Write(sendBytes, 0, sendBytes.Length);
 
         Byte[] recvBytes     = new Byte[1000];
-        stream.Read(recvBytes, 0, recvBytes.Length);
+        int intRecvLength = 0;
+        int intReadLength;
+        while ((intRecvLength < recvBytes.Length) && ((intReadLength = stream.Read(recvBytes, intRecvLength, recvBytes.Length - intRecvLength)) > 0))
+        {
+          intRecvLength += intReadLength;
+        }
 
         stream.Close();
         stream = null;

@@ -1043,7 +1043,7 @@ namespace WindowsFormsApplication1
                 // Forecast-area codes are read in 3-character groups starting at index 68 and
                 // compared with setting.areaCode. The first match sets alert, and no match leaves
                 // it false.
-                for (int i = 68; i < (sData.Length - 3); i += 3)
+                for (int i = 68; i <= (sData.Length - 3); i += 3)
                 {
                     if (sData.Substring(i, 3) == setting.areaCode)
                     {

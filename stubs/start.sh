@@ -1,8 +1,7 @@
 #!/usr/bin/env bash
 # スタブ一式と本体を起動する（画面のある所で: 例 xvfb-run -a bash stubs/start.sh）。
 # - 配信サーバーのスタブ DeliveryServer（127.0.0.1:50300、前面で動き、標準入力に打った行を本体へ送る）
-# - バージョン情報と広告画像の Web サーバー（python3 の http.server で stubs/www を 127.0.0.1:50380 に出す。
-#   本体は応答の最初の読み込み分だけを見るので、ヘッダーと本文を1回で書くようにバッファする）
+# - バージョン情報と広告画像の Web サーバー（python3 の http.server で stubs/www を 127.0.0.1:50380 に出す）
 # - 本体（Mono、実行フォルダ = 出力フォルダ、stubs/appSettings.config で上のスタブに向ける）
 # 引数は本体に渡す（debug でデバッグモード）。データフォルダは AppData（既定 ~/.eew-appdata）。
 set -e
@@ -14,9 +13,7 @@ dotnet build "$here/DeliveryServer" -v q -nologo
 cp "$here/appSettings.config" "$out/"
 export AppData="${AppData:-$HOME/.eew-appdata}" MONO_IOMAP=all LANG=C.UTF-8
 mkdir -p "$AppData"
-python3 -c 'import functools, http.server as h, sys
-class H(h.SimpleHTTPRequestHandler): wbufsize = -1
-h.test(HandlerClass=functools.partial(H, directory=sys.argv[2]), port=int(sys.argv[1]), bind="127.0.0.1")' 50380 "$here/www" >/dev/null 2>&1 &
+python3 -m http.server 50380 --bind 127.0.0.1 --directory "$here/www" >/dev/null 2>&1 &
 web=$!
 (sleep 3; cd "$out" && exec mono WindowsFormsApplication1.exe "$@") &
 app=$!

@@ -56,6 +56,8 @@ namespace WindowsFormsApplication1.Tests
         {
             TestEnv.RunBehindLicenseCheck((form1, server) =>
             {
+                // 空の行の後も受信を続ける
+                server.Send("");
                 server.Send(TestEnv.Report("00", "ND20261214000002", DateTime.Now, "350"));
                 Assert.True(TestEnv.Pump(() => form1.strPopupingQuakeID == "ND20261214000002"));
 

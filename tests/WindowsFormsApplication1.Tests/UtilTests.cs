@@ -37,6 +37,8 @@ namespace WindowsFormsApplication1.Tests
             Assert.Equal(35.694, q.cLat);
 
             Assert.False(Util.parseData(TestEnv.Report("00", "ND20261214101525", origin, "360361")).alert);
+            // 電文の終わりにある最後の予報区コードも照合する
+            Assert.True(Util.parseData(TestEnv.Report("00", "ND20261214101525", origin, "351350").Replace("9999=", "")).alert);
             // 短すぎる電文は空の地震データ
             Assert.Equal("", Util.parseData("01  00").ID);
         }
