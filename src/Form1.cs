@@ -69,7 +69,7 @@ namespace WindowsFormsApplication1
     private volatile bool blnSocketErrLogWritedFlg;
 
     private System.ComponentModel.IContainer components = null;
-    private PictureBox pictureBox1;
+    private PictureBox picCurrentTimeArea;
     private NotifyIcon notifyIcon1;
     private ContextMenuStrip contextMenuStrip1;
     private ToolStripMenuItem noticeToolStripMenuItem;
@@ -77,15 +77,15 @@ namespace WindowsFormsApplication1
     private ToolStripSeparator toolStripSeparator1;
     private ToolStripMenuItem versionToolStripMenuItem;
     private ToolStripSeparator toolStripSeparator3;
-    private ToolStripMenuItem exitToolStripMenuItem1;
+    private ToolStripMenuItem exitToolStripMenuItem;
     private System.Windows.Forms.Timer timer1;
     private WebBrowser webBrowser1;
-    private PictureBox pictureBox2;
-    private PictureBox pictureBox3;
-    private ToolStripMenuItem toolStripMenuItem1;
-    private ToolStripMenuItem toolStripMenuItem2;
-    private ToolStripMenuItem toolStripMenuItem3;
-    private ToolStripMenuItem toolStripMenuItem4;
+    private PictureBox picBanner;
+    private PictureBox picQuakeInfoArea;
+    private ToolStripMenuItem historyToolStripMenuItem1;
+    private ToolStripMenuItem historyToolStripMenuItem2;
+    private ToolStripMenuItem historyToolStripMenuItem3;
+    private ToolStripMenuItem autoLoginToolStripMenuItem;
     private System.Windows.Forms.Timer timerForKeepalive;
     private ToolStripMenuItem exportLogToolStripMenuItem;
     private PictureBox btnAlarmStop;
@@ -196,7 +196,7 @@ namespace WindowsFormsApplication1
 
         this.mapReset();
 
-        this.toolStripMenuItem4.Checked = Util.AUTO;
+        this.autoLoginToolStripMenuItem.Checked = Util.AUTO;
 
         this.Visible = false;
 
@@ -759,28 +759,28 @@ namespace WindowsFormsApplication1
       {
         if (this.history.Count == 0)
         {
-          this.toolStripMenuItem1.Text = "--";
-          this.toolStripMenuItem2.Text = "--";
-          this.toolStripMenuItem3.Text = "--";
+          this.historyToolStripMenuItem1.Text = "--";
+          this.historyToolStripMenuItem2.Text = "--";
+          this.historyToolStripMenuItem3.Text = "--";
         }
 
         if (this.history.Count == 1)
         {
-          this.toolStripMenuItem1.Text = this.history[0].eDate + "";
-          this.toolStripMenuItem2.Text = "--";
-          this.toolStripMenuItem3.Text = "--";
+          this.historyToolStripMenuItem1.Text = this.history[0].eDate + "";
+          this.historyToolStripMenuItem2.Text = "--";
+          this.historyToolStripMenuItem3.Text = "--";
         }
         else if (this.history.Count == 2)
         {
-          this.toolStripMenuItem1.Text = this.history[1].eDate + "";
-          this.toolStripMenuItem2.Text = this.history[0].eDate + "";
-          this.toolStripMenuItem3.Text = "--";
+          this.historyToolStripMenuItem1.Text = this.history[1].eDate + "";
+          this.historyToolStripMenuItem2.Text = this.history[0].eDate + "";
+          this.historyToolStripMenuItem3.Text = "--";
         }
         else if (this.history.Count >= 3)
         {
-          this.toolStripMenuItem1.Text = this.history[2].eDate + "";
-          this.toolStripMenuItem2.Text = this.history[1].eDate + "";
-          this.toolStripMenuItem3.Text = this.history[0].eDate + "";
+          this.historyToolStripMenuItem1.Text = this.history[2].eDate + "";
+          this.historyToolStripMenuItem2.Text = this.history[1].eDate + "";
+          this.historyToolStripMenuItem3.Text = this.history[0].eDate + "";
         }
 
       }
@@ -1046,7 +1046,7 @@ namespace WindowsFormsApplication1
 
     }
 
-    private void pictureBox1_Paint(object sender, PaintEventArgs e)
+    private void picCurrentTimeArea_Paint(object sender, PaintEventArgs e)
     {
       try
       {
@@ -1057,12 +1057,12 @@ namespace WindowsFormsApplication1
       }
       catch (Exception ex)
       {
-        this.log.WriteLog("pictureBox1_Paint: " + ex.ToString());
+        this.log.WriteLog("picCurrentTimeArea_Paint: " + ex.ToString());
       }
 
     }
 
-    private void pictureBox3_Paint(object sender, PaintEventArgs e)
+    private void picQuakeInfoArea_Paint(object sender, PaintEventArgs e)
     {
       try
       {
@@ -1138,7 +1138,7 @@ namespace WindowsFormsApplication1
       }
       catch (Exception ex)
       {
-        this.log.WriteLog("pictureBox3_Paint: " + ex.ToString());
+        this.log.WriteLog("picQuakeInfoArea_Paint: " + ex.ToString());
       }
 
     }
@@ -1243,7 +1243,7 @@ namespace WindowsFormsApplication1
 
           if (this.blnFormShowingFlg == true)
           {
-            this.pictureBox3.Invalidate();
+            this.picQuakeInfoArea.Invalidate();
           }
         }
 
@@ -1294,7 +1294,7 @@ namespace WindowsFormsApplication1
 
         if (this.blnFormShowingFlg == true)
         {
-          this.pictureBox1.Invalidate();
+          this.picCurrentTimeArea.Invalidate();
         }
       }
       catch (Exception ex)
@@ -1412,7 +1412,7 @@ namespace WindowsFormsApplication1
       }
     }
 
-    private void exitToolStripMenuItem1_Click(object sender, EventArgs e)
+    private void exitToolStripMenuItem_Click(object sender, EventArgs e)
     {
       this.applicationExit(false);
     }
@@ -1482,7 +1482,7 @@ namespace WindowsFormsApplication1
       this.unSetMenu();
     }
 
-    private void pictureBox2_Click(object sender, EventArgs e)
+    private void picBanner_Click(object sender, EventArgs e)
     {
       System.Diagnostics.Process.Start("http://www.vendor-site.example/");
     }
@@ -1491,11 +1491,11 @@ namespace WindowsFormsApplication1
     /// Replays the newest entry without an alarm: the countdown and continue seconds are zeroed.
     /// Text "--" stands for an empty history.
     /// </summary>
-    private void toolStripMenuItem1_Click(object sender, EventArgs e)
+    private void historyToolStripMenuItem1_Click(object sender, EventArgs e)
     {
       try
       {
-        if (this.toolStripMenuItem1.Text != "--" && this.strPopupingQuakeID == "")
+        if (this.historyToolStripMenuItem1.Text != "--" && this.strPopupingQuakeID == "")
         {
           Quake objTgtQuake = this.history[this.history.Count - 1];
           String strHtmlPath = @Path.GetFullPath("map.html") + "?cmd=quake&stime=" + objTgtQuake.stime + "&tick=" + ((int)(objTgtQuake.stime)) + "&elat=" + objTgtQuake.eLat + "&elan=" + objTgtQuake.eLon + "&clat=" + objTgtQuake.cLat + "&clan=" + objTgtQuake.cLon;
@@ -1518,18 +1518,18 @@ namespace WindowsFormsApplication1
       }
       catch (Exception ex)
       {
-        this.log.WriteLog("toolStripMenuItem1_Click: " + ex.ToString());
+        this.log.WriteLog("historyToolStripMenuItem1_Click: " + ex.ToString());
       }
 
     }
 
-    private void toolStripMenuItem2_Click(object sender, EventArgs e)
+    private void historyToolStripMenuItem2_Click(object sender, EventArgs e)
     {
       try
       {
         if (this.history.Count >= 2)
         {
-          if (this.toolStripMenuItem2.Text != "--" && this.strPopupingQuakeID == "")
+          if (this.historyToolStripMenuItem2.Text != "--" && this.strPopupingQuakeID == "")
           {
             Quake objTgtQuake = this.history[this.history.Count - 2];
             String strHtmlPath = @Path.GetFullPath("map.html") + "?cmd=quake&stime=" + objTgtQuake.stime + "&tick=" + ((int)(objTgtQuake.stime)) + "&elat=" + objTgtQuake.eLat + "&elan=" + objTgtQuake.eLon + "&clat=" + objTgtQuake.cLat + "&clan=" + objTgtQuake.cLon;
@@ -1553,18 +1553,18 @@ namespace WindowsFormsApplication1
       }
       catch (Exception ex)
       {
-        this.log.WriteLog("toolStripMenuItem2_Click: " + ex.ToString());
+        this.log.WriteLog("historyToolStripMenuItem2_Click: " + ex.ToString());
       }
 
     }
 
-    private void toolStripMenuItem3_Click(object sender, EventArgs e)
+    private void historyToolStripMenuItem3_Click(object sender, EventArgs e)
     {
       try
       {
         if (this.history.Count >= 3)
         {
-          if (this.toolStripMenuItem3.Text != "--" && this.strPopupingQuakeID == "")
+          if (this.historyToolStripMenuItem3.Text != "--" && this.strPopupingQuakeID == "")
           {
             Quake objTgtQuake = this.history[this.history.Count - 3];
             String strHtmlPath = @Path.GetFullPath("map.html") + "?cmd=quake&stime=" + objTgtQuake.stime + "&tick=" + ((int)(objTgtQuake.stime)) + "&elat=" + objTgtQuake.eLat + "&elan=" + objTgtQuake.eLon + "&clat=" + objTgtQuake.cLat + "&clan=" + objTgtQuake.cLon;
@@ -1588,14 +1588,14 @@ namespace WindowsFormsApplication1
       }
       catch (Exception ex)
       {
-        this.log.WriteLog("toolStripMenuItem3_Click: " + ex.ToString());
+        this.log.WriteLog("historyToolStripMenuItem3_Click: " + ex.ToString());
       }
 
     }
 
-    private void toolStripMenuItem4_Click(object sender, EventArgs e)
+    private void autoLoginToolStripMenuItem_Click(object sender, EventArgs e)
     {
-      Util.AUTO = this.toolStripMenuItem4.Checked = !this.toolStripMenuItem4.Checked;
+      Util.AUTO = this.autoLoginToolStripMenuItem.Checked = !this.autoLoginToolStripMenuItem.Checked;
       Util.saveAuto();
     }
 
@@ -1679,7 +1679,7 @@ namespace WindowsFormsApplication1
       this.btnAlarmStop.Visible = false;
     }
 
-    private void picOccurTimeArea__Paint(object sender, PaintEventArgs e)
+    private void picOccurTimeArea_Paint(object sender, PaintEventArgs e)
     {
       try
       {
@@ -1914,28 +1914,28 @@ namespace WindowsFormsApplication1
       this.contextMenuStrip1 = new ContextMenuStrip(this.components);
       this.noticeToolStripMenuItem = new ToolStripMenuItem();
       this.dispToolStripMenuItem = new ToolStripMenuItem();
-      this.toolStripMenuItem1 = new ToolStripMenuItem();
-      this.toolStripMenuItem2 = new ToolStripMenuItem();
-      this.toolStripMenuItem3 = new ToolStripMenuItem();
+      this.historyToolStripMenuItem1 = new ToolStripMenuItem();
+      this.historyToolStripMenuItem2 = new ToolStripMenuItem();
+      this.historyToolStripMenuItem3 = new ToolStripMenuItem();
       this.toolStripSeparator1 = new ToolStripSeparator();
       this.versionToolStripMenuItem = new ToolStripMenuItem();
       this.exportLogToolStripMenuItem = new ToolStripMenuItem();
       this.toolStripSeparator3 = new ToolStripSeparator();
-      this.toolStripMenuItem4 = new ToolStripMenuItem();
-      this.exitToolStripMenuItem1 = new ToolStripMenuItem();
+      this.autoLoginToolStripMenuItem = new ToolStripMenuItem();
+      this.exitToolStripMenuItem = new ToolStripMenuItem();
       this.timer1 = new System.Windows.Forms.Timer(this.components);
-      this.pictureBox2 = new PictureBox();
-      this.pictureBox1 = new PictureBox();
-      this.pictureBox3 = new PictureBox();
+      this.picBanner = new PictureBox();
+      this.picCurrentTimeArea = new PictureBox();
+      this.picQuakeInfoArea = new PictureBox();
       this.webBrowser1 = new WebBrowser();
       this.timerForKeepalive = new System.Windows.Forms.Timer(this.components);
       this.btnAlarmStop = new PictureBox();
       this.picOccurTimeArea = new PictureBox();
       this.picAlertSign = new PictureBox();
       this.contextMenuStrip1.SuspendLayout();
-      ((System.ComponentModel.ISupportInitialize)(this.pictureBox2)).BeginInit();
-      ((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).BeginInit();
-      ((System.ComponentModel.ISupportInitialize)(this.pictureBox3)).BeginInit();
+      ((System.ComponentModel.ISupportInitialize)(this.picBanner)).BeginInit();
+      ((System.ComponentModel.ISupportInitialize)(this.picCurrentTimeArea)).BeginInit();
+      ((System.ComponentModel.ISupportInitialize)(this.picQuakeInfoArea)).BeginInit();
       ((System.ComponentModel.ISupportInitialize)(this.btnAlarmStop)).BeginInit();
       ((System.ComponentModel.ISupportInitialize)(this.picOccurTimeArea)).BeginInit();
       ((System.ComponentModel.ISupportInitialize)(this.picAlertSign)).BeginInit();
@@ -1955,8 +1955,8 @@ namespace WindowsFormsApplication1
         this.versionToolStripMenuItem,
         this.exportLogToolStripMenuItem,
         this.toolStripSeparator3,
-        this.toolStripMenuItem4,
-        this.exitToolStripMenuItem1});
+        this.autoLoginToolStripMenuItem,
+        this.exitToolStripMenuItem});
       this.contextMenuStrip1.Name = "contextMenuStrip1";
       this.contextMenuStrip1.Size = new Size(156, 148);
       // noticeToolStripMenuItem
@@ -1966,28 +1966,28 @@ namespace WindowsFormsApplication1
       this.noticeToolStripMenuItem.Click += new EventHandler(this.noticeToolStripMenuItem_Click);
       // dispToolStripMenuItem
       this.dispToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] {
-        this.toolStripMenuItem1,
-        this.toolStripMenuItem2,
-        this.toolStripMenuItem3});
+        this.historyToolStripMenuItem1,
+        this.historyToolStripMenuItem2,
+        this.historyToolStripMenuItem3});
       this.dispToolStripMenuItem.Name = "dispToolStripMenuItem";
       this.dispToolStripMenuItem.Size = new Size(155, 22);
       this.dispToolStripMenuItem.Text = "表示した地震";
       this.dispToolStripMenuItem.Click += new EventHandler(this.dispToolStripMenuItem_Click);
-      // toolStripMenuItem1
-      this.toolStripMenuItem1.Name = "toolStripMenuItem1";
-      this.toolStripMenuItem1.Size = new Size(82, 22);
-      this.toolStripMenuItem1.Text = "--";
-      this.toolStripMenuItem1.Click += new EventHandler(this.toolStripMenuItem1_Click);
-      // toolStripMenuItem2
-      this.toolStripMenuItem2.Name = "toolStripMenuItem2";
-      this.toolStripMenuItem2.Size = new Size(82, 22);
-      this.toolStripMenuItem2.Text = "--";
-      this.toolStripMenuItem2.Click += new EventHandler(this.toolStripMenuItem2_Click);
-      // toolStripMenuItem3
-      this.toolStripMenuItem3.Name = "toolStripMenuItem3";
-      this.toolStripMenuItem3.Size = new Size(82, 22);
-      this.toolStripMenuItem3.Text = "--";
-      this.toolStripMenuItem3.Click += new EventHandler(this.toolStripMenuItem3_Click);
+      // historyToolStripMenuItem1
+      this.historyToolStripMenuItem1.Name = "historyToolStripMenuItem1";
+      this.historyToolStripMenuItem1.Size = new Size(82, 22);
+      this.historyToolStripMenuItem1.Text = "--";
+      this.historyToolStripMenuItem1.Click += new EventHandler(this.historyToolStripMenuItem1_Click);
+      // historyToolStripMenuItem2
+      this.historyToolStripMenuItem2.Name = "historyToolStripMenuItem2";
+      this.historyToolStripMenuItem2.Size = new Size(82, 22);
+      this.historyToolStripMenuItem2.Text = "--";
+      this.historyToolStripMenuItem2.Click += new EventHandler(this.historyToolStripMenuItem2_Click);
+      // historyToolStripMenuItem3
+      this.historyToolStripMenuItem3.Name = "historyToolStripMenuItem3";
+      this.historyToolStripMenuItem3.Size = new Size(82, 22);
+      this.historyToolStripMenuItem3.Text = "--";
+      this.historyToolStripMenuItem3.Click += new EventHandler(this.historyToolStripMenuItem3_Click);
       // toolStripSeparator1
       this.toolStripSeparator1.Name = "toolStripSeparator1";
       this.toolStripSeparator1.Size = new Size(152, 6);
@@ -2004,45 +2004,45 @@ namespace WindowsFormsApplication1
       // toolStripSeparator3
       this.toolStripSeparator3.Name = "toolStripSeparator3";
       this.toolStripSeparator3.Size = new Size(152, 6);
-      // toolStripMenuItem4
-      this.toolStripMenuItem4.Name = "toolStripMenuItem4";
-      this.toolStripMenuItem4.Size = new Size(155, 22);
-      this.toolStripMenuItem4.Text = "自動ログイン";
-      this.toolStripMenuItem4.Click += new EventHandler(this.toolStripMenuItem4_Click);
-      // exitToolStripMenuItem1
-      this.exitToolStripMenuItem1.Name = "exitToolStripMenuItem1";
-      this.exitToolStripMenuItem1.Size = new Size(155, 22);
-      this.exitToolStripMenuItem1.Text = "終了(&X)";
-      this.exitToolStripMenuItem1.Click += new EventHandler(this.exitToolStripMenuItem1_Click);
+      // autoLoginToolStripMenuItem
+      this.autoLoginToolStripMenuItem.Name = "autoLoginToolStripMenuItem";
+      this.autoLoginToolStripMenuItem.Size = new Size(155, 22);
+      this.autoLoginToolStripMenuItem.Text = "自動ログイン";
+      this.autoLoginToolStripMenuItem.Click += new EventHandler(this.autoLoginToolStripMenuItem_Click);
+      // exitToolStripMenuItem
+      this.exitToolStripMenuItem.Name = "exitToolStripMenuItem";
+      this.exitToolStripMenuItem.Size = new Size(155, 22);
+      this.exitToolStripMenuItem.Text = "終了(&X)";
+      this.exitToolStripMenuItem.Click += new EventHandler(this.exitToolStripMenuItem_Click);
       // timer1
       this.timer1.Enabled = true;
       this.timer1.Tick += new EventHandler(this.timer1_Tick);
-      // pictureBox2
-      this.pictureBox2.Image = global::WindowsFormsApplication1.Properties.Resources.Banner01_88x31;
-      this.pictureBox2.Location = new Point(525, 621);
-      this.pictureBox2.Name = "pictureBox2";
-      this.pictureBox2.Size = new Size(88, 31);
-      this.pictureBox2.SizeMode = PictureBoxSizeMode.AutoSize;
-      this.pictureBox2.TabIndex = 4;
-      this.pictureBox2.TabStop = false;
-      this.pictureBox2.Click += new EventHandler(this.pictureBox2_Click);
-      // pictureBox1
-      this.pictureBox1.Image = global::WindowsFormsApplication1.Properties.Resources.Top02;
-      this.pictureBox1.Location = new Point(0, 0);
-      this.pictureBox1.Name = "pictureBox1";
-      this.pictureBox1.Size = new Size(625, 51);
-      this.pictureBox1.SizeMode = PictureBoxSizeMode.StretchImage;
-      this.pictureBox1.TabIndex = 0;
-      this.pictureBox1.TabStop = false;
-      this.pictureBox1.Paint += new PaintEventHandler(this.pictureBox1_Paint);
-      // pictureBox3
-      this.pictureBox3.Image = global::WindowsFormsApplication1.Properties.Resources.Screen02;
-      this.pictureBox3.Location = new Point(2, 50);
-      this.pictureBox3.Name = "pictureBox3";
-      this.pictureBox3.Size = new Size(268, 175);
-      this.pictureBox3.TabIndex = 5;
-      this.pictureBox3.TabStop = false;
-      this.pictureBox3.Paint += new PaintEventHandler(this.pictureBox3_Paint);
+      // picBanner
+      this.picBanner.Image = global::WindowsFormsApplication1.Properties.Resources.Banner01_88x31;
+      this.picBanner.Location = new Point(525, 621);
+      this.picBanner.Name = "picBanner";
+      this.picBanner.Size = new Size(88, 31);
+      this.picBanner.SizeMode = PictureBoxSizeMode.AutoSize;
+      this.picBanner.TabIndex = 4;
+      this.picBanner.TabStop = false;
+      this.picBanner.Click += new EventHandler(this.picBanner_Click);
+      // picCurrentTimeArea
+      this.picCurrentTimeArea.Image = global::WindowsFormsApplication1.Properties.Resources.Top02;
+      this.picCurrentTimeArea.Location = new Point(0, 0);
+      this.picCurrentTimeArea.Name = "picCurrentTimeArea";
+      this.picCurrentTimeArea.Size = new Size(625, 51);
+      this.picCurrentTimeArea.SizeMode = PictureBoxSizeMode.StretchImage;
+      this.picCurrentTimeArea.TabIndex = 0;
+      this.picCurrentTimeArea.TabStop = false;
+      this.picCurrentTimeArea.Paint += new PaintEventHandler(this.picCurrentTimeArea_Paint);
+      // picQuakeInfoArea
+      this.picQuakeInfoArea.Image = global::WindowsFormsApplication1.Properties.Resources.Screen02;
+      this.picQuakeInfoArea.Location = new Point(2, 50);
+      this.picQuakeInfoArea.Name = "picQuakeInfoArea";
+      this.picQuakeInfoArea.Size = new Size(268, 175);
+      this.picQuakeInfoArea.TabIndex = 5;
+      this.picQuakeInfoArea.TabStop = false;
+      this.picQuakeInfoArea.Paint += new PaintEventHandler(this.picQuakeInfoArea_Paint);
       // webBrowser1
       this.webBrowser1.Location = new Point(0, 50);
       this.webBrowser1.MinimumSize = new Size(20, 20);
@@ -2074,7 +2074,7 @@ namespace WindowsFormsApplication1
       this.picOccurTimeArea.SizeMode = PictureBoxSizeMode.CenterImage;
       this.picOccurTimeArea.TabIndex = 7;
       this.picOccurTimeArea.TabStop = false;
-      this.picOccurTimeArea.Paint += new PaintEventHandler(this.picOccurTimeArea__Paint);
+      this.picOccurTimeArea.Paint += new PaintEventHandler(this.picOccurTimeArea_Paint);
       // picAlertSign
       this.picAlertSign.BackColor = Color.Yellow;
       this.picAlertSign.Image = global::WindowsFormsApplication1.Properties.Resources.EqAlertSign;
@@ -2092,9 +2092,9 @@ namespace WindowsFormsApplication1
       this.Controls.Add(this.btnAlarmStop);
       this.Controls.Add(this.picAlertSign);
       this.Controls.Add(this.picOccurTimeArea);
-      this.Controls.Add(this.pictureBox2);
-      this.Controls.Add(this.pictureBox1);
-      this.Controls.Add(this.pictureBox3);
+      this.Controls.Add(this.picBanner);
+      this.Controls.Add(this.picCurrentTimeArea);
+      this.Controls.Add(this.picQuakeInfoArea);
       this.Controls.Add(this.webBrowser1);
       this.DoubleBuffered = true;
       this.Font = new Font("ＭＳ ゴシック", 9F, FontStyle.Bold, GraphicsUnit.Point, ((byte)(128)));
@@ -2107,9 +2107,9 @@ namespace WindowsFormsApplication1
       this.Text = "SignalNow Express";
       this.FormClosing += new FormClosingEventHandler(this.Form1_FormClosing);
       this.contextMenuStrip1.ResumeLayout(false);
-      ((System.ComponentModel.ISupportInitialize)(this.pictureBox2)).EndInit();
-      ((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).EndInit();
-      ((System.ComponentModel.ISupportInitialize)(this.pictureBox3)).EndInit();
+      ((System.ComponentModel.ISupportInitialize)(this.picBanner)).EndInit();
+      ((System.ComponentModel.ISupportInitialize)(this.picCurrentTimeArea)).EndInit();
+      ((System.ComponentModel.ISupportInitialize)(this.picQuakeInfoArea)).EndInit();
       ((System.ComponentModel.ISupportInitialize)(this.btnAlarmStop)).EndInit();
       ((System.ComponentModel.ISupportInitialize)(this.picOccurTimeArea)).EndInit();
       ((System.ComponentModel.ISupportInitialize)(this.picAlertSign)).EndInit();

@@ -44,7 +44,7 @@ namespace WindowsFormsApplication1.Tests
                 Assert.True(history[0].alert);
                 Assert.True(form1.Visible);
                 Assert.Contains("ND20261214000001", File.ReadAllText(TestEnv.DataFile("quakes.xml")));
-                Assert.Equal(history[0].eDate + "", TestEnv.Get<ToolStripMenuItem>(form1, "toolStripMenuItem1").Text);
+                Assert.Equal(history[0].eDate + "", TestEnv.Get<ToolStripMenuItem>(form1, "historyToolStripMenuItem1").Text);
 
                 // スプラッシュは SPLASH_TIME 秒で閉じる
                 Assert.True(TestEnv.Pump(() => splash.IsDisposed, (Util.SPLASH_TIME + 1) * 1000));
@@ -159,13 +159,13 @@ namespace WindowsFormsApplication1.Tests
             Util.saveQuakes(new List<Quake> { Util.parseData(TestEnv.Report("00", "ND20261214000004", DateTime.Now.AddMinutes(-5), "350")) });
             TestEnv.RunBehindLicenseCheck((form1, server) =>
             {
-                ToolStripMenuItem item2 = TestEnv.Get<ToolStripMenuItem>(form1, "toolStripMenuItem2");
+                ToolStripMenuItem item2 = TestEnv.Get<ToolStripMenuItem>(form1, "historyToolStripMenuItem2");
                 Assert.Equal("--", item2.Text);
                 item2.PerformClick();
                 Assert.False(form1.Visible);
 
                 Util.log.rotate();
-                TestEnv.Get<ToolStripMenuItem>(form1, "toolStripMenuItem1").PerformClick();
+                TestEnv.Get<ToolStripMenuItem>(form1, "historyToolStripMenuItem1").PerformClick();
                 Assert.True(form1.Visible);
                 Assert.Equal("", form1.strPopupingQuakeID);
                 Util.log.Dispose();
@@ -186,7 +186,7 @@ namespace WindowsFormsApplication1.Tests
 
                 NotifyIcon notifyIcon1 = TestEnv.Get<NotifyIcon>(form1, "notifyIcon1");
                 Util.log.rotate();
-                TestEnv.Get<ToolStripMenuItem>(form1, "exitToolStripMenuItem1").PerformClick();
+                TestEnv.Get<ToolStripMenuItem>(form1, "exitToolStripMenuItem").PerformClick();
                 Assert.False(notifyIcon1.Visible);
                 Assert.Contains("終了（通常終了）", File.ReadAllText(Util.log.LogFilePath));
             });
