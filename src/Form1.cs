@@ -1484,7 +1484,7 @@ namespace WindowsFormsApplication1
 
     private void picBanner_Click(object sender, EventArgs e)
     {
-      System.Diagnostics.Process.Start("http://www.vendor-site.example/");
+      System.Diagnostics.Process.Start(Util.ST_LINK);
     }
 
     /// <summary>

@@ -387,7 +387,7 @@ namespace WindowsFormsApplication1
             {
                 //xmlがなければ、ユーザーフォルダに生成する
                 AreaData = Util.SignalNowData + @"\area.xml";
-                if (System.IO.Directory.Exists(Util.AppData + @"\SignalNowExpress"))
+                if (System.IO.Directory.Exists(Util.SignalNowData))
                 {
                     // The user copy is replaced when it is missing or older than area.xml in the
                     // working directory. That relative path resolves against the current
@@ -395,12 +395,12 @@ namespace WindowsFormsApplication1
                     if (!System.IO.File.Exists(AreaData) || System.IO.File.GetLastWriteTime(AreaData) < System.IO.File.GetLastWriteTime("area.xml"))
                     {
                         //ないか古ければ、アプリケーションフォルダにある既定のデータをコピー
-                        System.IO.File.Copy("area.xml", Util.AppData + @"\SignalNowExpress\area.xml", true);
+                        System.IO.File.Copy("area.xml", AreaData, true);
                     }
                 }
                 else
                 {
-                    System.IO.Directory.CreateDirectory(Util.AppData + @"\SignalNowExpress");
+                    System.IO.Directory.CreateDirectory(Util.SignalNowData);
                     System.IO.File.Copy("area.xml", AreaData, true);
                 }
                 //その後、ファイルを読み込む
@@ -414,9 +414,9 @@ namespace WindowsFormsApplication1
 
                 // Removing the user copy after a failure makes the next call copy the default file
                 // again.
-                if (System.IO.File.Exists(Util.SignalNowData + @"\area.xml"))
+                if (System.IO.File.Exists(Util.AreaData))
                 {
-                    System.IO.File.Delete(Util.SignalNowData + @"\area.xml");
+                    System.IO.File.Delete(Util.AreaData);
                 }
                 return false;
             }
@@ -487,9 +487,9 @@ namespace WindowsFormsApplication1
                 Util.log.WriteLog("Util.loadQuakes: " + ex.ToString());
 
                 //ファイル破損などで読み込みに失敗した場合
-                if (System.IO.File.Exists(Util.SignalNowData + @"\quakes.xml"))
+                if (System.IO.File.Exists(Util.QuakesData))
                 {
-                    System.IO.File.Delete(Util.SignalNowData + @"\quakes.xml");
+                    System.IO.File.Delete(Util.QuakesData);
                 }
                 Util.log.WriteLog("情報: 過去の地震データの読み込みに失敗した為、クリアしました。");
 
@@ -655,9 +655,9 @@ namespace WindowsFormsApplication1
                 Util.log.WriteLog("Util.loadSetting: " + ex.ToString());
 
                 //ファイル破損などで読み込みに失敗した場合
-                if (System.IO.File.Exists(Util.SignalNowData + @"\setting.xml"))
+                if (System.IO.File.Exists(Util.SettingData))
                 {
-                    System.IO.File.Delete(Util.SignalNowData + @"\setting.xml");
+                    System.IO.File.Delete(Util.SettingData);
                 }
                 Util.log.WriteLog("情報: 設定ファイルの読み込みに失敗した為、設定を初期状態に戻します。");
 
