@@ -129,16 +129,16 @@ namespace WindowsFormsApplication1
 
     // 表示位置を調整する
     // 時刻表示
-    private Font objCurrentTimeViewFont = new Font("MS Gothic", (float)10, FontStyle.Bold);
-    private Brush objCurrentTimeViewBrush = new SolidBrush(Color.FromArgb(Convert.ToInt32(255), Color.White));
+    private Font objCurrentTimeViewFont = new Font("MS Gothic", 10F, FontStyle.Bold);
+    private Brush objCurrentTimeViewBrush = new SolidBrush(Color.FromArgb(255, Color.White));
     private Point objCurrentTimeViewPoint = new Point(270, 30);
     // 震度速報の地震発生時刻
-    private Font objEqOccurTimeViewFont = new Font("MS Gothic", (float)10, FontStyle.Bold);
-    private Brush objEqOccurTimeViewBrush = new SolidBrush(Color.FromArgb(Convert.ToInt32(255), Color.Black));
+    private Font objEqOccurTimeViewFont = new Font("MS Gothic", 10F, FontStyle.Bold);
+    private Brush objEqOccurTimeViewBrush = new SolidBrush(Color.FromArgb(255, Color.Black));
     private Point objEqOccurTimeViewPoint = new Point(80, 14);
     // 震度速報の都道府県名
-    private Font objCityViewFont = new Font("MS UI Gothic", (float)8, FontStyle.Bold);
-    private Brush objCityViewBrush = new SolidBrush(Color.FromArgb(Convert.ToInt32(255), Color.White));
+    private Font objCityViewFont = new Font("MS UI Gothic", 8F, FontStyle.Bold);
+    private Brush objCityViewBrush = new SolidBrush(Color.FromArgb(255, Color.White));
     private Point objCityViewPoint = new Point(180, 28);
 
     /// <summary>
@@ -453,7 +453,6 @@ namespace WindowsFormsApplication1
     /// </summary>
     public Boolean connectToServer()
     {
-      Boolean functionReturnValue = false;
       try
       {
         {
@@ -568,7 +567,7 @@ namespace WindowsFormsApplication1
         this.log.WriteLog("connectToServer: " + ex.ToString());
       }
 
-      return functionReturnValue;
+      return false;
     }
 
     private void send(String message)
@@ -1606,15 +1605,13 @@ namespace WindowsFormsApplication1
     /// </summary>
     private void timerForKeepalive_Tick(object sender, EventArgs e)
     {
-      Boolean blnSendRequested1 = false;
-
-      blnSendRequested1 = !(this.intKeepAliveSkipTimes > 0);
+      Boolean blnSendRequested = !(this.intKeepAliveSkipTimes > 0);
 
       this.connectCheck();
 
       if (this.intConnectStatus == 1)
       {
-        if (blnSendRequested1 == true)
+        if (blnSendRequested == true)
         {
           this.intVersionCheckIntervalCount--;
           if (this.intVersionCheckIntervalCount <= 0)
@@ -1711,11 +1708,11 @@ namespace WindowsFormsApplication1
       TcpClient client = null;
       NetworkStream stream = null;
       int intTemp;
-      Boolean blnReturnValue = false;
+      Boolean blnNewVersionFlg = false;
 
       try
       {
-        client = new TcpClient((System.Configuration.ConfigurationManager.AppSettings["versionServer"] ?? "www.vendor-site.example"), Int32.Parse(System.Configuration.ConfigurationManager.AppSettings["versionPort"] ?? "80"));
+        client = new TcpClient(System.Configuration.ConfigurationManager.AppSettings["versionServer"] ?? "www.vendor-site.example", Int32.Parse(System.Configuration.ConfigurationManager.AppSettings["versionPort"] ?? "80"));
         stream = client.GetStream();
 
         Byte[] sendBytes     = System.Text.Encoding.ASCII.GetBytes("GET /sne_version_info.txt HTTP/1.0" + "\r\n" + "\r\n");
@@ -1743,30 +1740,27 @@ namespace WindowsFormsApplication1
         }
         else
         {
-          responseData = "";
           return;
         }
 
-        String strDefVer = System.Windows.Forms.Application.ProductVersion;
-        String[] defVerSplitStrings = responseData.Split('.');
-        String[] thisVerSplitStrings = strDefVer.Split('.');
-        blnReturnValue = false;
+        String[] newVerSplitStrings = responseData.Split('.');
+        String[] thisVerSplitStrings = Util.VERSION.Split('.');
 
         for (intTemp = 0; intTemp < 4; intTemp++)
         {
-          if (int.Parse(defVerSplitStrings[intTemp]) > int.Parse(thisVerSplitStrings[intTemp]))
+          if (int.Parse(newVerSplitStrings[intTemp]) > int.Parse(thisVerSplitStrings[intTemp]))
           {
-            blnReturnValue = true;
+            blnNewVersionFlg = true;
             break;
           }
-          else if (int.Parse(defVerSplitStrings[intTemp]) < int.Parse(thisVerSplitStrings[intTemp]))
+          else if (int.Parse(newVerSplitStrings[intTemp]) < int.Parse(thisVerSplitStrings[intTemp]))
           {
-            blnReturnValue = false;
+            blnNewVersionFlg = false;
             break;
           }
         }
 
-        if (blnReturnValue == true)
+        if (blnNewVersionFlg == true)
         {
           this.notifyIcon1.BalloonTipTitle = Util.TITLE;
           this.notifyIcon1.BalloonTipText = "新しいバージョン " + responseData + " が公開されています。\n公式サイトから取得し、バージョンアップして下さい。";

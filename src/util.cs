@@ -174,43 +174,43 @@ namespace WindowsFormsApplication1
             // 5.2 gives "5強", and 6.5 or more gives "7". The strings match the INTENSITY entries.
             if (n < 0.5)
             {
-                return "" + 0;
+                return "0";
             }
             else if (n < 1.5)
             {
-                return "" + 1;
+                return "1";
             }
             else if (n < 2.5)
             {
-                return "" + 2;
+                return "2";
             }
             else if (n < 3.5)
             {
-                return "" + 3;
+                return "3";
             }
             else if (n < 4.5)
             {
-                return "" + 4;
+                return "4";
             }
             else if (n < 5.0)
             {
-                return "" + "5弱";
+                return "5弱";
             }
             else if (n < 5.5)
             {
-                return "" + "5強";
+                return "5強";
             }
             else if (n < 6.0)
             {
-                return "" + "6弱";
+                return "6弱";
             }
             else if (n < 6.5)
             {
-                return "" + "6強";
+                return "6強";
             }
             else
             {
-                return "" + "7";
+                return "7";
             }
         }
 
