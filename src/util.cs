@@ -104,7 +104,7 @@ namespace WindowsFormsApplication1
         // 警報一時処理用 ファイルパス
         public static string SNChimeFileName = "";
 
-        // 広告閲覧情報（adinfo.xml）ファイルパス
+        // 最後に表示したお知らせ
         public static string SNEViewdInfoData = "";
 
         // 広告データ取得URL
